@@ -562,5 +562,6 @@ public class Game_Manager : MonoBehaviour
     public void DisconnectMe(int mode)
     {
         Debug.Log("Disconnecting the local player");
+        Main_Menu_Manager.instance.OnOnlineDisconnect(mode);
     }
 }

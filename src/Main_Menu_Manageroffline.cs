@@ -10,6 +10,7 @@ public class Main_Menu_Manageroffline : MonoBehaviour
 {
 
     public GameObject localSetupScreen;
+    public Toggle hgToggle;
 
     //Sound Buttons
     public Sprite soundOn;
@@ -23,6 +24,7 @@ public class Main_Menu_Manageroffline : MonoBehaviour
     void Start()
     {
         localSetupScreen.SetActive(false);
+        hgToggle.onValueChanged.AddListener(HGToggleListener);
     }
 
     // Update is called once per frame

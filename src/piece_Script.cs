@@ -10,7 +10,7 @@ public class piece_Script : Photon.MonoBehaviour
 	private bool syncIsWalking;
 	public enum typeOfStatus
 	{
-		closed,
+		atStartingPos,
 		opened,
 		cleared
 	}
@@ -92,7 +92,7 @@ public class piece_Script : Photon.MonoBehaviour
 		// -1 means still in base, 0 to 55 on the board, 56 or more finished.
 		if (myWorldPos == -1)
 		{
-			myStatus = typeOfStatus.closed;
+			myStatus = typeOfStatus.atStartingPos;
 		}
 		
 		else if (myWorldPos >= 0 && myWorldPos <= 55)
