@@ -80,6 +80,7 @@ public static class Phone
     {
         string[] w = line.Split(' ', 3);
         string verb = w[0], name = w.Length > 1 ? w[1] : "", arg = w.Length > 2 ? w[2] : "";
+        if (verb == "click" || verb == "tap" || verb == "show") name = line.Substring(verb.Length).Trim();
         GameObject go = Find(name, true);
         switch (verb)
         {

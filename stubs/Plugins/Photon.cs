@@ -384,7 +384,6 @@ public static class PhotonNetwork
                 {
                     if (v.viewID < 1000) v.ownerId = 0;
                 }
-                localPlayer.ID = -1;
                 room = null;
                 others.Clear();
                 joinOrder.Clear();
