@@ -153,7 +153,10 @@ public class OnlineTests
         Assert.Contains("PL_Money = 10500\n", menu);
         Assert.Contains("mainGameInterface inactive", menu);
         Assert.Contains("LobbyInterface inactive", menu);
-        Assert.Contains("LobbyInterface active", p.Run("1 click ReplayForOurPlayer\nwait 0.2\n1 show LobbyInterface"));
+        Assert.Null((object)p.Find(2, "Ludo_Player"));
+        string replay = p.Run("1 click ReplayForOurPlayer\nwait 0.2\n1 show LobbyInterface\n1 show mainGameInterface");
+        Assert.Contains("LobbyInterface active", replay);
+        Assert.Contains("mainGameInterface inactive", replay);
     }
 
     [Fact]

@@ -2,7 +2,8 @@
 // PhotonServer stand-in (PhotonNetwork.server, set by the host); answers and the others' events
 // are dispatched at the next frame by a PhotonHandler on a DontDestroyOnLoad object, which calls
 // the callbacks by name on all active MonoBehaviours and streams the observed components of every
-// view that is ours. Only BCL values cross between phones.
+// view that is ours. On leaving a room, the room's instantiated objects are destroyed; a player who
+// leaves has theirs destroyed on every phone. Only BCL values cross between phones.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -379,7 +380,7 @@ public static class PhotonNetwork
                 Callback("OnJoinedRoom");
                 return;
             case "left":
-                DestroyObjectsOf(m.Actor);
+                DestroyObjectsOf(0);
                 foreach (PhotonView v in PhotonView.all)
                 {
                     if (v.viewID < 1000) v.ownerId = 0;
@@ -420,11 +421,12 @@ public static class PhotonNetwork
         }
     }
 
+    // Instantiated objects of that player (0: of every player) go at this dispatch.
     static void DestroyObjectsOf(int actor)
     {
         foreach (PhotonView v in PhotonView.all.ToArray())
         {
-            if (!v.destroyed && v.viewID / 1000 == actor) UnityEngine.Object.Destroy(v.gameObject);
+            if (!v.destroyed && v.viewID >= 1000 && (actor == 0 || v.viewID / 1000 == actor)) Engine.DestroyNow(v.gameObject);
         }
     }
 

@@ -174,7 +174,7 @@ namespace UnityEngine
             dooms.Add(new Doom { target = target, due = time + t });
         }
 
-        static void DestroyNow(Object target)
+        internal static void DestroyNow(Object target)
         {
             if (target.destroyed) return;
             GameObject go = target as GameObject;
