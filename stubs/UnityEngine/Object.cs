@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-        public override string ToString() { return name; }
-
         public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
 
         public static void DontDestroyOnLoad(Object target)

@@ -55,7 +55,6 @@ namespace UnityEngine
                 if (t < 0 || t >= best) continue;
                 best = t;
                 hitInfo.collider = s;
-                hitInfo.distance = t;
             }
             return hitInfo.collider != null;
         }
