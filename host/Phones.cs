@@ -48,7 +48,7 @@ public class Phones
         string self = typeof(Phones).Assembly.Location;
         Assembly host = new PhoneContext(Path.GetDirectoryName(self)).LoadFromAssemblyPath(self);
         Action<string> print = s => output.Append(number + " " + s + "\n");
-        Action<string> write = s => { lock (log) log.WriteLine(number + "| " + s.Replace("\n", "\n" + number + "| ")); };
+        Action<string> write = s => log.WriteLine(number + "| " + s.Replace("\n", "\n" + number + "| "));
         return (Func<string, object>)host.GetType("Phone").GetMethod("Open").Invoke(null, new object[] { number, server, prefs, facebookNames[number - 1], print, write });
     }
 

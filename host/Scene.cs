@@ -117,14 +117,11 @@ public class Scene : IPunPrefabPool
             v.dataType = PlayerPref_Value.typeOfData.Int;
         }
         mm.offsound = Make("offsound", menu);
-        mm.offsound.AddComponent<AudioSource>();
         mm.music = Make("music", menu);
-        mm.music.AddComponent<AudioSource>();
         mm.connectionStatusText = Label("connectionStatusText", null);
 
         mm.allAvatars = new Sprite[6];
         for (int i = 0; i < mm.allAvatars.Length; i++) mm.allAvatars[i] = Art("avatar_" + i);
-        gm.allAvatars = mm.allAvatars;
 
         GameObject profile = mm.profileSettingInterface = Make("profileSettingInterface", null);
         mm.name_IF = Make("name_IF", profile).AddComponent<InputField>();
@@ -176,7 +173,6 @@ public class Scene : IPunPrefabPool
         price.iapM = iap;
         price.productID = "coins_1000";
         ads.gameIDAndroid = "1486550";
-        ads.gameIDiOS = "1486551";
         Press("RewardedAd", mm.IAP_UI, ads.RewardedAd);
         Press("playonads", mm.IAP_UI, adsOn.playonads);
         Press("playreward", mm.IAP_UI, adsOn.playreward);

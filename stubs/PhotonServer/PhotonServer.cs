@@ -46,7 +46,7 @@ public class PhotonServer
     {
         Peer p = new Peer { Version = version, JoinLobby = joinLobby, Receive = receive };
         peers.Add(p);
-        p.Receive(new Message(joinLobby ? "lobby" : "connected", 0));
+        if (joinLobby) p.Receive(new Message("lobby", 0));
         return p;
     }
 

@@ -353,10 +353,6 @@ public static class PhotonNetwork
                 isConnected = peer != null;
                 if (isConnected) Callback("OnJoinedLobby");
                 return;
-            case "connected":
-                isConnected = peer != null;
-                if (isConnected) Callback("OnConnectedToMaster");
-                return;
             case "randomFailed":
                 Callback("OnPhotonRandomJoinFailed");
                 return;
