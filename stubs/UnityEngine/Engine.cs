@@ -59,13 +59,12 @@ namespace UnityEngine
             return m;
         }
 
-        internal static bool Send(object target, string name, params object[] args)
+        internal static void Send(object target, string name, params object[] args)
         {
             MethodInfo m = Method(target.GetType(), name);
-            if (m == null) return false;
+            if (m == null) return;
             if (m.GetParameters().Length != args.Length) args = new object[m.GetParameters().Length];
             Run(() => m.Invoke(target, args));
-            return true;
         }
 
         // A script's exception is logged and the frame goes on, as in Unity.
