@@ -17,7 +17,7 @@ public static class Phone
     {
         Engine.print = print;
         Engine.log = log;
-        Engine.random = new System.Random(number);
+        Engine.random = new System.Random();
         foreach (KeyValuePair<string, object> e in prefs) Engine.prefs[e.Key] = e.Value;
         FB.person = facebookName;
         PhotonNetwork.server = server;

@@ -22,7 +22,7 @@ namespace UnityEngine
         internal static Action<string> print = s => { };
         internal static Action<string> log = s => { };
         internal static Action<int> buildScene = i => { };
-        internal static System.Random random = new System.Random(1);
+        internal static System.Random random = new System.Random();
         internal static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
