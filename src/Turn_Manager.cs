@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Keeps whose turn it is on this phone. Every phone has its own, and each one moves the turn on
-/// when the player on turn asks to end it, or gives the same player another roll on a repeat.
+/// when the player on turn asks to end it or leaves the game, or gives the same player another roll
+/// on a repeat.
 /// </summary>
 public class Turn_Manager : MonoBehaviour
 {
@@ -42,6 +43,12 @@ public class Turn_Manager : MonoBehaviour
             }
         }
 
+        //a colour that no player holds any more passes its turn on, unless an end or repeat is pending
+        if (gameStarted && calledOnce && timer == 0 && !IsColorInPlay(currentTurn))
+        {
+            NextTurn();
+        }
+
         if (timer > 0)
         {
             timer -= Time.deltaTime;
@@ -60,19 +67,24 @@ public class Turn_Manager : MonoBehaviour
                 }
                 else
                 {
-                    //the next colour in play, after yellow comes red again
-                    for (int i = 1; i <= 4; i++)
-                    {
-                        byte next = (byte)((currentTurn + i - 1) % 4 + 1);
-                        if (IsColorInPlay(next))
-                        {
-                            currentTurn = next;
-                            break;
-                        }
-                    }
+                    NextTurn();
                 }
                 //the raycast manager turns itself off after each move
                 raycastManager.SetActive(true);
+            }
+        }
+    }
+
+    //the next colour in play, after yellow comes red again
+    void NextTurn()
+    {
+        for (int i = 1; i <= 4; i++)
+        {
+            byte next = (byte)((currentTurn + i - 1) % 4 + 1);
+            if (IsColorInPlay(next))
+            {
+                currentTurn = next;
+                break;
             }
         }
     }

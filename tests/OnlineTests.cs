@@ -198,4 +198,20 @@ public class OnlineTests
         p.Roll(2, 2);
         Assert.Contains("Text announcementText: Waiting for Red to roll dice.\n", p.Run("wait 1\n1 show announcementText"));
     }
+
+    [Fact]
+    public void TurnPassesOnWhenThePlayerOnTurnLeaves()
+    {
+        Play p = new Play(4);
+        string[] colours = { "blue", "yellow", "red", "green" };
+        for (int n = 1; n <= 4; n++)
+        {
+            p.Run(n + " click continue_BTN\n" + n + " click Connect\nwait 0.2\n" + n + " click SelectBettingAmt_100\n" + n + " click Join4Players\nwait 1.2\n" + n + " click " + colours[n - 1] + "BTN\nwait 1.5");
+        }
+        Assert.Contains("Waiting for Red to roll dice.", p.Run("wait 1.5\n3 show announcementText"));
+        p.Run("3 key Escape\n3 click MakeOurPlayerLose\nwait 3");
+        Assert.Contains("Text announcementText: Waiting for Blue to roll dice.\n", p.Run("1 show announcementText"));
+        Assert.DoesNotContain("refused", p.Run("1 click rollDiceBTN"));
+        Assert.Contains("refused", p.Run("4 click rollDiceBTN"));
+    }
 }
