@@ -140,7 +140,7 @@ public class Game_Manager : MonoBehaviour
             }
 
             //speciall win condition for less than two players
-            else if (tm.gameStarted && allPs.Length <2)
+            else if (tm.gameStarted && allPs.Length <2 && PhotonNetwork.connected && !stopCheckingForWinner)
             {
                 winningUI.SetActive(true);
                 greetText.text = "Congratulations!";
@@ -276,7 +276,7 @@ public class Game_Manager : MonoBehaviour
             }
 
             //speciall win condition for less than two players
-            else if (tm.gameStarted && allPs.Length < 2)
+            else if (tm.gameStarted && allPs.Length < 2 && PhotonNetwork.connected && !stopCheckingForWinner)
             {
                 Debug.Log("last 2 player");
                 winningUI.SetActive(true);
@@ -488,8 +488,7 @@ public class Game_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Assumes allPs[i] and allNS[i] belong to the same player; nothing here matches them, so a
-    /// name can appear on the wrong colour.
+    /// Each colour shows the name of the player who owns that Network_Synchronization.
     /// </summary>
     public void UpdateUI()
     {
@@ -501,7 +500,7 @@ public class Game_Manager : MonoBehaviour
             {
                 Debug.Log("color found = " + 1);
                 redName.gameObject.SetActive(true);
-                redName.text = allPs[i].NickName;
+                redName.text = allNS[i].photonView.owner.NickName;
                 redPieces.SetActive(true);
                 redTaken = true;
             }
@@ -509,7 +508,7 @@ public class Game_Manager : MonoBehaviour
             {
                 Debug.Log("color found = " + 2);
                 blueName.gameObject.SetActive(true);
-                blueName.text = allPs[i].NickName;
+                blueName.text = allNS[i].photonView.owner.NickName;
                 bluePieces.SetActive(true);
                 blueTaken = true;
             }
@@ -517,7 +516,7 @@ public class Game_Manager : MonoBehaviour
             {
                 Debug.Log("color found = " + 3);
                 greenName.gameObject.SetActive(true);
-                greenName.text = allPs[i].NickName;
+                greenName.text = allNS[i].photonView.owner.NickName;
                 greenPieces.SetActive(true);
                 greenTaken = true;
             }
@@ -525,7 +524,7 @@ public class Game_Manager : MonoBehaviour
             {
                 Debug.Log("color found = " + 4);
                 yellowName.gameObject.SetActive(true);
-                yellowName.text = allPs[i].NickName;
+                yellowName.text = allNS[i].photonView.owner.NickName;
                 yellowPieces.SetActive(true);
                 yellowTaken = true;
             }

@@ -118,8 +118,7 @@ public class Main_Menu_Manager : MonoBehaviour
     /// </summary>
     public int lastSpinMin, lastSpinSec, lastSpinDay, lastSpinHour;
     /// <summary>
-    /// Latches after the first reward is shown. It is never reset here, so a second spin in the
-    /// same session awards no new window.
+    /// Latches once a spin's reward is shown; each new spin resets it.
     /// </summary>
     private bool spinnerCalledOnce = false;
     public int spinReward;
@@ -328,9 +327,9 @@ public class Main_Menu_Manager : MonoBehaviour
         }
         else if (fbSettings.loggedIn)
         {
-            if (fbSettings.imageData != null)
+            if (fbSettings.imageData != null && (HUD_Image.sprite == null || HUD_Image.sprite.texture != fbSettings.imageData))
             {
-                // A new sprite is created every frame from the Facebook image, cropped to its
+                // A new sprite is created when the Facebook image changes, cropped to its
                 // bottom-left 128x128 area.
                 HUD_Image.sprite = Sprite.Create(fbSettings.imageData as Texture2D, new Rect(0, 0, 128, 128), Vector2.zero);
             }
@@ -358,6 +357,7 @@ public class Main_Menu_Manager : MonoBehaviour
                         PhotonNetwork.Disconnect();
                         currentStage = typeOfStages.mainMenu;
                         isPrivateMatch = false;
+                        joinedLobby = false;
                         break;
                     }
                 case typeOfStages.onlineGame:
@@ -824,8 +824,8 @@ public class Main_Menu_Manager : MonoBehaviour
         spinnerUI.SetActive(flag);
         rewardWindow.SetActive(false);
 
-        // On opening, an active cooldown is restored from the saved spin time. It is only restored
-        // when that time falls in the same day of the month and the same hour as now.
+        // On opening, an active cooldown is restored from the saved spin time, while less than an
+        // hour has passed since it (counted on from the hour before, or from the day before).
         if (!wasRewardCollected)
         {
             DateTime nowDay = DateTime.Now;
@@ -833,25 +833,26 @@ public class Main_Menu_Manager : MonoBehaviour
             int sec = PlayerPrefs.GetInt("SP_Sec");
             int hour = PlayerPrefs.GetInt("SP_Hour");
             int day = PlayerPrefs.GetInt("SP_Day");
+            int passed = (nowDay.Hour - hour) * 60 + nowDay.Minute - min + (day == nowDay.Day ? 0 : 24 * 60);
 
-            //Different day
-            if (day != nowDay.Day)
+            //Different day, not the day before
+            if (day != nowDay.Day && day != nowDay.AddDays(-1).Day)
             {
 
                 spinnerUnavailableUI.SetActive(false);
                 Debug.Log("Different days!");
             }
-            else if (day == nowDay.Day)
+            else
             {
-                //Later hour
-                if (hour < nowDay.Hour)
+                //An hour passed
+                if (passed >= 60)
                 {
 
                     spinnerUnavailableUI.SetActive(false);
                     Debug.Log("An hour passed");
 
-                }//Same Hour
-                else if (hour == nowDay.Hour)
+                }//Within the hour
+                else if (passed >= 0)
                 {
                     spinnerUnavailableUI.SetActive(true);
 
@@ -863,7 +864,7 @@ public class Main_Menu_Manager : MonoBehaviour
                     secDiff = 59 - (nowDay.Second - sec);
 
                     //Calculate Minute difference
-                    minDiff = 59 - (nowDay.Minute - min);
+                    minDiff = 59 - passed;
                 }
             }
         }
@@ -877,6 +878,7 @@ public class Main_Menu_Manager : MonoBehaviour
         spinSpeed = initialSpinnerSpeed;
         wasRewardCollected = false;
         wasSpinnerSpun = true;
+        spinnerCalledOnce = false;
 
         // Deceleration starts after a random 1 to 2 seconds, so the landing angle varies.
         StartCoroutine(StopSpinner(1f, 2f));

@@ -12,7 +12,11 @@ public class Unity_Ads_Manager : MonoBehaviour
         {
             string gameId = "YOUR_GAME_ID";
 
+#if UNITY_IOS
+            gameId = gameIDiOS;
+#else
             gameId = gameIDAndroid;
+#endif
             Advertisement.Initialize(gameId);
 
         }

@@ -203,6 +203,7 @@ public class piece_Script : Photon.MonoBehaviour
 						syncIsWalking = false;
 						canPlayAudio = true;
 						takenPos = false;
+						timer = 0;
 						// A piece that reached 56 is moved to a fixed finish spot chosen by its
 						// tag and name.
 						if (myWorldPos == 56 && gameObject.tag == "GotiBlue" && name == "Piece_1")
@@ -264,6 +265,7 @@ public class piece_Script : Photon.MonoBehaviour
 						//ontainment all things related to single piece here , to avoid over complexity in the turn mechanics
 						//enable the gameobject onto all players
 						image.SetActive(true);
+						syncIsPunch = true;
 						Invoke("punchcutcall",2f);
 						dontEndNow = true;
 						myOwner.hasCuttedSomeOne = true;
@@ -299,7 +301,7 @@ public class piece_Script : Photon.MonoBehaviour
 	public void ResetPosition()
 	{
 		transform.position = initPos;
-		introtation = transform.localEulerAngles;
+		transform.localEulerAngles = introtation;
 		ClearMidPts();
 
 		myWorldPos = -1;

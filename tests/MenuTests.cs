@@ -64,7 +64,20 @@ public class MenuTests
         Assert.Contains("Text PL_Money: " + (10000 + reward) + "\n", after);
         Assert.Matches("Text spinnerUnavailableTime: 59 : 5[0-9]\n", after);
 
+        // Once the hour is out, the wheel spins and rewards again in the same session.
+        after = p.Run("wait 3600\n1 show spinnerUnavailableUI\n1 click RotateSpinner\nwait 60\n1 show Reward Text");
+        Assert.Contains("spinnerUnavailableUI inactive", after);
+        Assert.Contains("Reward Text active", after);
+
         Assert.Contains("spinnerUnavailableUI active", p.Run("1 restart\n1 click ShowSpinnerInterface_true\n1 show spinnerUnavailableUI"));
+
+        // A spin in the last minute of the hour before still cools down for the rest of the hour.
+        DateTime now = DateTime.Now;
+        DateTime spun = now.AddMinutes(-now.Minute - 1);
+        string restored = p.Run("1 prefs SP_Day " + spun.Day + "\n1 prefs SP_Hour " + spun.Hour + "\n1 prefs SP_Min " + spun.Minute + "\n1 prefs SP_Sec " + spun.Second
+            + "\n1 restart\n1 click ShowSpinnerInterface_true\n1 show spinnerUnavailableUI\n1 show spinnerUnavailableTime");
+        Assert.Contains("spinnerUnavailableUI " + (now.Minute < 58 ? "active" : "inactive"), restored);
+        if (now.Minute < 58) Assert.Contains("Text spinnerUnavailableTime: " + (58 - now.Minute) + " : ", restored);
     }
 
     [Fact]

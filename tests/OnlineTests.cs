@@ -148,13 +148,14 @@ public class OnlineTests
         Assert.Contains("Text Text_Losses: 1\n", won);
         Assert.Contains("PL_Loss = 1\nPL_Money = 9500\n", won);
 
-        // The loser leaving afterwards makes no second pay-out.
-        string menu = p.Run("2 click MainMenuForOurPlayer\nwait 2\n1 prefs\n2 show mainGameInterface\n2 show LobbyInterface");
-        Assert.Contains("PL_Money = 10500\n", menu);
+        // The winner leaving afterwards turns no loss into a win.
+        string menu = p.Run("1 click MainMenuForOurPlayer\nwait 2\n2 show Text_Greeting\n2 prefs\n1 show mainGameInterface\n1 show LobbyInterface");
+        Assert.Contains("Text Text_Greeting: Sorry!", menu);
+        Assert.Contains("PL_Loss = 1\nPL_Money = 9500\n", menu);
         Assert.Contains("mainGameInterface inactive", menu);
         Assert.Contains("LobbyInterface inactive", menu);
-        Assert.Null((object)p.Find(2, "Ludo_Player"));
-        string replay = p.Run("1 click ReplayForOurPlayer\nwait 0.2\n1 show LobbyInterface\n1 show mainGameInterface");
+        Assert.Null((object)p.Find(1, "Ludo_Player"));
+        string replay = p.Run("2 click ReplayForOurPlayer\nwait 0.2\n2 show LobbyInterface\n2 show mainGameInterface");
         Assert.Contains("LobbyInterface active", replay);
         Assert.Contains("mainGameInterface inactive", replay);
     }
