@@ -30,7 +30,7 @@ public class Network_Synchronization : Photon.MonoBehaviour
 	
 	public bool rollingDice;
 	[HideInInspector]
-	public int i;
+	public int diceOutput;
 	public bool isMaster;
 	Path_Manager myPM;
 	
@@ -122,26 +122,26 @@ public class Network_Synchronization : Photon.MonoBehaviour
 				// random value, and the last value before stopping counts.
 				if(Input.GetKey(KeyCode.Alpha1))
 				{
-					i=1;
+					diceOutput=1;
 				}else if(Input.GetKey(KeyCode.Alpha2))
 				{
-					i=2;
+					diceOutput=2;
 				}else if(Input.GetKey(KeyCode.Alpha3))
 				{
-					i=3;
+					diceOutput=3;
 				}else if(Input.GetKey(KeyCode.Alpha4))
 				{
-					i=4;
+					diceOutput=4;
 				}else if(Input.GetKey(KeyCode.Alpha5))
 				{
-					i=5;
+					diceOutput=5;
 				}else  if(Input.GetKey(KeyCode.Alpha6))
 				{
-					i=6;
+					diceOutput=6;
 				}else
 				{
 					// Random.Range with ints excludes the upper bound, giving 1 to 6.
-					i=Random.Range(1,7);
+					diceOutput=Random.Range(1,7);
 				}
 			}
 			if(rollingDice)
@@ -215,8 +215,8 @@ public class Network_Synchronization : Photon.MonoBehaviour
 	IEnumerator StopRollingDice(float f)
 	{
 		yield return new WaitForSeconds(f);
-		// The roll result is whatever i held when the 2 second wait ended.
-		syncDiceOutput=(byte)i;
+		// The roll result is whatever diceOutput held when the 2 second wait ended.
+		syncDiceOutput=(byte)diceOutput;
 		StopDice();
 		rollingDice=false;
 		// Tells the turn logic the roll is finished, after the dice shows the result.

@@ -286,7 +286,7 @@ public class Turn_Synchronization : Photon.MonoBehaviour
                     else if (ns.rollingDice)//func flow -> player is rolling dice
                     {
                         myTM.GiveAnnouncement(myName + " is rolling the dice.");
-                        myTM.GiveDiceOutput(ns.i.ToString());//so this is where we set our player dice output
+                        myTM.GiveDiceOutput(ns.diceOutput.ToString());//so this is where we set our player dice output
                         syncCurrentStatus = 3;
                         myTM.AllowRollDice(false);
                     }
