@@ -42,7 +42,7 @@ public class piece_Script : Photon.MonoBehaviour
 	//once u finish moving, then take the next position as that local variable.
 		
 	
-	Vector3 introtation;
+	Vector3 initRotation;
 	
 	public Vector3 awakePos;
 	public GameObject image; //for tank
@@ -55,7 +55,7 @@ public class piece_Script : Photon.MonoBehaviour
 	public void OnEnable()
 	{
 		transform.localPosition = awakePos;
-		introtation = transform.localEulerAngles;
+		initRotation = transform.localEulerAngles;
 		initPos = transform.position;
 		syncPos = awakePos;
 		midPts = new List<Transform>(0);
@@ -301,7 +301,7 @@ public class piece_Script : Photon.MonoBehaviour
 	public void ResetPosition()
 	{
 		transform.position = initPos;
-		transform.localEulerAngles = introtation;
+		transform.localEulerAngles = initRotation;
 		ClearMidPts();
 
 		myWorldPos = -1;
