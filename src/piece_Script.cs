@@ -107,7 +107,7 @@ public class piece_Script : Photon.MonoBehaviour
 		}
 		//if the piece should be moving , only and only then move the piece, 
 		//translate the world position to unity transform.position
-		if ((myOwner == null))
+		if (myOwner == null)
 		{
 		
 		}
@@ -345,7 +345,7 @@ public class piece_Script : Photon.MonoBehaviour
 	void punchcutcall()
 	{
 		syncIsPunch = false;
-		image.SetActive(false);;
+		image.SetActive(false);
 		Debug.Log("punchanimation");
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 public class world_Pos : MonoBehaviour
 {
