@@ -98,9 +98,6 @@ public class Turn_Synchronization : Photon.MonoBehaviour
                 {
                     if (myName == "Red")
                     {
-                        foreach (Transform items in myPM.redPieces)
-                        {
-                        }
                         myPieces[i] = myPM.redPieces[i].gameObject;
                         // Pieces are matched by GameObject name, not by array position. Each
                         // colour's four pieces must be named Piece_1 to Piece_4, or a piece_N
@@ -133,9 +130,6 @@ public class Turn_Synchronization : Photon.MonoBehaviour
                     }
                     else if (myName == "Blue")
                     {
-                        foreach (Transform items in myPM.bluePieces)
-                        {
-                        }
                         myPieces[i] = myPM.bluePieces[i].gameObject;
                         switch (myPieces[i].name)
                         {
@@ -163,9 +157,6 @@ public class Turn_Synchronization : Photon.MonoBehaviour
                     }
                     else if (myName == "Green")
                     {
-                        foreach (Transform items in myPM.greenPieces)
-                        {
-                        }
                         myPieces[i] = myPM.greenPieces[i].gameObject;
                         switch (myPieces[i].name)
                         {
@@ -193,9 +184,6 @@ public class Turn_Synchronization : Photon.MonoBehaviour
                     }
                     else if (myName == "Yellow")
                     {
-                        foreach (Transform items in myPM.yellowPieces)
-                        {
-                        }
                         myPieces[i] = myPM.yellowPieces[i].gameObject;
                         switch (myPieces[i].name)
                         {
