@@ -244,9 +244,9 @@ public class Game_Manager : MonoBehaviour
 
 								if (tookWinningAmt == false)
 								{
-									int curr_w = PlayerPrefs.GetInt("PL_Loss");
-									curr_w += 1;
-									PlayerPrefs.SetInt("PL_Loss", curr_w);
+									int curr_l = PlayerPrefs.GetInt("PL_Loss");
+									curr_l += 1;
+									PlayerPrefs.SetInt("PL_Loss", curr_l);
 									tookWinningAmt = true;
 								}
 							}
@@ -367,9 +367,9 @@ public class Game_Manager : MonoBehaviour
 
                             if (tookWinningAmt == false)
                             {
-                                int curr_w = PlayerPrefs.GetInt("PL_Loss");
-                                curr_w += 1;
-                                PlayerPrefs.SetInt("PL_Loss", curr_w);
+                                int curr_l = PlayerPrefs.GetInt("PL_Loss");
+                                curr_l += 1;
+                                PlayerPrefs.SetInt("PL_Loss", curr_l);
                                 tookWinningAmt = true;
                             }
                         }
@@ -476,9 +476,9 @@ public class Game_Manager : MonoBehaviour
 	/// </summary>
 	public void MakeOurPlayerLose()
 	{
-		int curr_w = PlayerPrefs.GetInt("PL_Loss");
-		curr_w += 1;
-		PlayerPrefs.SetInt("PL_Loss", curr_w);
+		int curr_l = PlayerPrefs.GetInt("PL_Loss");
+		curr_l += 1;
+		PlayerPrefs.SetInt("PL_Loss", curr_l);
 	}
 
 	public void ReplayForOurPlayer()
