@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Jobs 1-5, 14, 15 and 18: the main menu, the offline menu and the saved values, on one phone.
+// The main menu, the offline menu and the saved values, on one phone.
 public class MenuTests
 {
     [Fact]

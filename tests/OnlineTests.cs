@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 6-13: the lobby, matchmaking and the online match, on two phones, and the rules they rest on.
+// The lobby, matchmaking and the online match, on two phones, and the rules they rest on.
 public class OnlineTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 16, 17 and the shop price of 18: Facebook, ads and the store, through their stand-ins.
+// Facebook, ads and the store, through their stand-ins.
 public class PluginTests
 {
     [Fact]
