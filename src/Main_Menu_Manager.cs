@@ -755,11 +755,7 @@ public class Main_Menu_Manager : MonoBehaviour
 
     public void JoinMMAfterPass()
     {
-        Hashtable room = new Hashtable();
-        room.Add("type", 3);
-
-
-        // Joins purely by the typed name. The type hashtable above is not sent.
+        // Joins purely by the typed name.
         PhotonNetwork.JoinRoom(passInput.text);
         connectionStatusText.text = "Trying to join private room: " + passInput.text;
         tried2P = true;
