@@ -37,7 +37,7 @@ public class Main_Menu_Manager : MonoBehaviour
     /// Seconds left until the online player count is refreshed again. It only counts down while
     /// joinedLobby is true.
     /// </summary>
-    private float nopUpdateTime = 0;
+    private float playerCountUpdateTime = 0;
     private bool joinedLobby = false;
 
 
@@ -303,22 +303,22 @@ public class Main_Menu_Manager : MonoBehaviour
         // frame. The HUD avatar is updated only outside the lobby.
         if (joinedLobby)
         {
-            if (nopUpdateTime > 0)
+            if (playerCountUpdateTime > 0)
             {
-                nopUpdateTime -= Time.deltaTime;
+                playerCountUpdateTime -= Time.deltaTime;
             }
 
-            if (nopUpdateTime <= 0)
+            if (playerCountUpdateTime <= 0)
             {
                 // Clamping to exactly 0 is what allows the equality check below to trigger the
                 // refresh.
-                nopUpdateTime = 0f;
+                playerCountUpdateTime = 0f;
             }
 
-            if (nopUpdateTime == 0)
+            if (playerCountUpdateTime == 0)
             {
                 playerCountText.text = "Players Online: " + PhotonNetwork.countOfPlayers;
-                nopUpdateTime = 5f;
+                playerCountUpdateTime = 5f;
             }
         }
         else if (!fbSettings.loggedIn)
